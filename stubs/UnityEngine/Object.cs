@@ -46,8 +46,10 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.persistent = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object =>
-            Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault(c => c != null);
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().Where(c => c != null).ToArray();
     }
 
     public sealed class GameObject : Object

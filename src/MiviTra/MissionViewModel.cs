@@ -1,5 +1,6 @@
 namespace MiviTra {
     public class MissionViewModel {
+        public enum MissionType { Missoin }
         public int BattleId;
         public int StageId;
         public int Serial;

@@ -1,0 +1,8 @@
+namespace MiviTra
+{
+    public enum GameMode
+    {
+        Mission,
+        Daily
+    }
+}

@@ -130,10 +130,19 @@ namespace Example
                 Console.WriteLine(ball == null ? "No ball" : "Nothing at " + path);
                 return;
             }
-            other.SendMessage("OnCollisionEnter2D", new Collision2D(ball));
-            ball.SendMessage("OnCollisionEnter2D", new Collision2D(other));
-            other.SendMessage("OnCollisionExit2D", new Collision2D(ball));
-            ball.SendMessage("OnCollisionExit2D", new Collision2D(other));
+            if (ball.layer == MiviTraConst.Layers.BallPool && other.layer == MiviTraConst.Layers.Block)
+            {
+                Console.WriteLine("The ball passes through " + path);
+                return;
+            }
+            // As Unity does, the body a collider belongs to hears of the contact too.
+            var body = other.GetComponentInParent<Rigidbody2D>();
+            var receivers = body == null || body.gameObject == other ? new[] { other } : new[] { other, body.gameObject };
+            foreach (var message in new[] { "OnCollisionEnter2D", "OnCollisionExit2D" })
+            {
+                foreach (var receiver in receivers) receiver.SendMessage(message, new Collision2D(ball));
+                ball.SendMessage(message, new Collision2D(other));
+            }
         }
 
         public static void Move(string path, float x, float y)

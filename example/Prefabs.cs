@@ -120,6 +120,7 @@ namespace Example
             foreach (var kind in new[] { "Normal", "Big", "SpUp", "Add" })
             {
                 var block = Root("Block" + kind, kind == "Normal" ? "Block01" : "Block02");
+                block.layer = MiviTraConst.Layers.Block;
                 block.AddComponent<Block>();
                 block.AddComponent<BoxCollider2D>();
                 block.AddComponent<SpriteRenderer>();
@@ -128,6 +129,7 @@ namespace Example
             }
 
             var kako = Root("KakoBlock", "Kako");
+            kako.layer = MiviTraConst.Layers.Kakoi;
             Set(kako.AddComponent<KakoBlock>(), "Clash_prefab", Resources.Load("Prefabs/Effect/BlockCrash"));
             kako.AddComponent<SpriteRenderer>();
             kako.AddComponent<BoxCollider2D>();
@@ -158,9 +160,9 @@ namespace Example
             item.Mission1_Detail = Text(stage, "Mission1");
             item.Mission2_Detail = Text(stage, "Mission2");
             item.Mission3_Detail = Text(stage, "Mission3");
-            item.Star1 = Obj(stage, "Star1");
-            item.Star2 = Obj(stage, "Star2");
-            item.Star3 = Obj(stage, "Star3");
+            item.Star1 = Text(stage, "Star1", "★").gameObject;
+            item.Star2 = Text(stage, "Star2", "★").gameObject;
+            item.Star3 = Text(stage, "Star3", "★").gameObject;
             item.RightArrow = Inactive(stage, "RightArrow");
             item.LeftArrow = Inactive(stage, "LeftArrow");
             Resources.Register("Prefabs/Select/StageItem", stage);

@@ -108,7 +108,6 @@ namespace MiviTra {
           var gameSetState = UiGame.GetCurrentAnimatorStateInfo(0);
           if (gameSetState.normalizedTime >= 1) {
             SceneChanger.SceneChangeStart();
-            Tidy();
             _dailyStatus = GameDailyStatus.End;
           }
 
@@ -192,11 +191,11 @@ namespace MiviTra {
       BlockHolder = StageManager.StageBlockHolder;
       var kakoisanEntity = ResultManager.Instance.MiviTraContext.KakoiSanMasterCacheRepository.FindById(_battleId);
       var kakoisanPrefab = (GameObject)Resources.Load(kakoisanEntity.PrefabName);
-      var obj = Instantiate(kakoisanPrefab);
+      var obj = UnityEngine.Object.Instantiate(kakoisanPrefab);
       obj.transform.SetParent(KakoBasePostion.transform, false);
       KakoisanAnim = obj.GetComponent<Animator>();
       var bGPrefab = StageManager.BGPrefab;
-      Instantiate(bGPrefab);
+      UnityEngine.Object.Instantiate(bGPrefab);
       DamegeEffectPrefab = (GameObject)Resources.Load("Prefabs/Effect/HommigBezier");
       RingOutEffectPrefab = (GameObject)Resources.Load("Prefabs/Effect/BallCrash");
     }
@@ -232,7 +231,7 @@ namespace MiviTra {
 
     protected override void RingOut(Vector3 position) {
       base.RingOut(position);
-      Instantiate(RingOutEffectPrefab, position, Quaternion.identity);
+      UnityEngine.Object.Instantiate(RingOutEffectPrefab, position, Quaternion.identity);
       UiGame.CrossFade("UIRingOut", 0);
       _dailyStatus = GameDailyStatus.Rest;
       _kakoOutNum++;
@@ -272,7 +271,7 @@ namespace MiviTra {
     /// effect calls back, not at once.
     /// </summary>
     protected override void InvokeAtack(int combo, Vector3 position) {
-      var obj = Instantiate(DamegeEffectPrefab, position, Quaternion.identity) as GameObject;
+      var obj = UnityEngine.Object.Instantiate(DamegeEffectPrefab, position, Quaternion.identity) as GameObject;
       var bezier = obj.GetComponentInChildren<HommingBezier>();
       bezier.Callback = () => { KakoisanAnim.Play("Damage", 0, 0); };
       _blockNum++;

@@ -146,10 +146,9 @@ namespace MiviTra
                     var stateEndInfo =UiGame.GetCurrentAnimatorStateInfo(0);
                     if (stateEndInfo.normalizedTime >= 1)
                     {
-                        // Tidy nulls StageManager, so nothing after this point may use it; End
-                        // only waits for SceneChanger.
+                        // GameManager.ChangeTask tidies this manager when it leaves; End only
+                        // waits for SceneChanger.
                         SceneChanger.SceneChangeStart();
-                        Tidy();
 
                         _missionStatus = GameMissionStatus.End;
                     }

@@ -99,6 +99,9 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Hierarchy().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
 
+        public T GetComponentInParent<T>() =>
+            GetComponent<T>() is T found && found != null ? found : transform.parent == null ? default : transform.parent.gameObject.GetComponentInParent<T>();
+
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type)

@@ -1,0 +1,12 @@
+namespace MiviTra
+{
+    public enum AchievementType
+    {
+        MissionAllSingle,
+        MissionAllMulti,
+        DailySingle,
+        DailyAll,
+        ShopInfo,
+        ShopAvatar
+    }
+}

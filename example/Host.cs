@@ -130,7 +130,8 @@ namespace Example
                 Console.WriteLine(ball == null ? "No ball" : "Nothing at " + path);
                 return;
             }
-            if (ball.layer == MiviTraConst.Layers.BallPool && other.layer == MiviTraConst.Layers.Block)
+            var collider = other.GetComponent<Collider2D>();
+            if ((collider != null && !collider.enabled) || (ball.layer == MiviTraConst.Layers.BallPool && other.layer == MiviTraConst.Layers.Block))
             {
                 Console.WriteLine("The ball passes through " + path);
                 return;

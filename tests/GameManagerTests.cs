@@ -19,6 +19,7 @@ public class GameManagerTests : IDisposable
         _dataPath = Path.Combine(Path.GetTempPath(), "GameManagerTests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(_dataPath);
         Application.persistentDataPath = _dataPath;
+        Engine.Reset();
 
         _boot = new GameObject("Boot");
         _gameManager = _boot.AddComponent<GameManager>();

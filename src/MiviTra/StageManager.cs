@@ -48,6 +48,14 @@ namespace MiviTra
         }
 
         /// <summary>
+        /// The enclosure is built once the scene is up; the modes rebuild it with KakoSetup(true).
+        /// </summary>
+        private void Start()
+        {
+            KakoSetup(false);
+        }
+
+        /// <summary>
         /// Removes the blocks of the previous round.
         /// </summary>
         public void Init()

@@ -133,7 +133,8 @@ namespace MiviTra
 			SelectDailyText.SetActive(false);
 			SelectStageText.SetActive(false);
 			
-			_stackActions.Push(GoToSelect1);
+			// Coming back from the stage list, the way back to the first page is already stacked.
+			if (_stackActions.Peek() != (System.Action)GoToSelect1) _stackActions.Push(GoToSelect1);
 		}
 		
 		public void GoSelectStage(int battleId)

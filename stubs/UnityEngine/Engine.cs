@@ -308,7 +308,7 @@ namespace UnityEngine
                 var isStandIn = type.Assembly == typeof(Object).Assembly;
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsNotSerialized || field.IsInitOnly) continue;
+                    if (field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsInitOnly) continue;
                     if (!isStandIn && (!(field.IsPublic || field.IsDefined(typeof(SerializeField))) || !Serializable(field.FieldType))) continue;
                     field.SetValue(target, Remap(field.GetValue(source), map));
                 }

@@ -79,6 +79,7 @@ namespace Example
             var select = Add<SelectControll>(root, "SelectController");
             select.SceneChanger = SceneChanger(root);
             select.CurrentAllGold = Text(root, "Header/Ryo");
+            select.DailyHiScore = Text(root, "Header/DailyHiScore");
             select.SelectBattleModeText = Obj(root, "Header/BattleModeText");
             select.SelectKakoiSanText = Obj(root, "Header/KakoiSanText");
             select.SelectStageText = Obj(root, "Header/StageText");
@@ -101,7 +102,6 @@ namespace Example
 
             select.SelectDaily = Inactive(root, "Daily");
             select.DailyKakoisan = Obj(root, "Daily/Kakoisan");
-            select.DailyHiScore = Text(root, "Daily/HiScore");
             Button(root, "Daily/Start", select.GoToDaily);
             return root;
         }

@@ -68,7 +68,7 @@ public class DailyTests
         _player.Do("click DailyResult/Select", "frames 3");
         Assert.Equal(GameManager.GameStatus.Select, Player.Status);
         Assert.NotNull(GameObject.Find("Select/Daily"));
-        Assert.Equal(gold.ToString(), Text("Daily/HiScore"));
+        Assert.Equal(gold.ToString(), Text("Header/DailyHiScore"));
     }
 
     // Job: the ad-bonus offer: watching adds the bonus to Ryo and shows it; declining adds nothing. The offer comes

@@ -53,7 +53,7 @@ public class SaveTests : IDisposable
         _player.ToSelect();
         Assert.Equal("13000", Text("Select/Header/Ryo"));
         _player.Do("click BattleMode/Daily");
-        Assert.Equal("5100", Text("Select/Daily/HiScore"));
+        Assert.Equal("5100", Text("Select/Header/DailyHiScore"));
         Assert.Equal(new long[] { 116 }, Player.User.UserShopHistoryList);
         _player.Do("click Select/Back", "click BattleMode/Mission", "frames 2");
         Assert.Equal(15, GameObject.Find("Select/KakoiSan/List").transform.childCount);

@@ -134,7 +134,7 @@ public class SelectTests : IDisposable
 
         Assert.Equal("Daily", Page());
         Assert.Equal(new[] { $"DailyButton{today}(Clone)" }, Children("Select/Daily/Kakoisan"));
-        Assert.Equal("42", GameObject.Find("Select/Daily/HiScore").GetComponent<Text>().text);
+        Assert.Equal("42", GameObject.Find("Select/Header/DailyHiScore").GetComponent<Text>().text);
 
         _player.Do("click Daily/Start", "frames 40");
         Assert.Equal(GameManager.GameStatus.GameDaily, Player.Status);

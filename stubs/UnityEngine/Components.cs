@@ -87,12 +87,10 @@ namespace UnityEngine
 
     public enum ForceMode2D { Force, Impulse }
 
-    /// <summary>A body without a physics engine: position and rotation are its transform's; forces change velocity.</summary>
+    /// <summary>A body of mass 1 without a physics engine: position and rotation are its transform's; forces change velocity.</summary>
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
 
         public Vector2 position
         {
@@ -107,10 +105,9 @@ namespace UnityEngine
         }
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force * Time.deltaTime / mass;
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
 
         public void MoveRotation(float angle) => rotation = angle;
-        public void MovePosition(Vector2 target) => position = target;
     }
 
     public class Collider2D : Behaviour { }

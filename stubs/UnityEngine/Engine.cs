@@ -188,11 +188,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (var c in Coroutines.Where(c => c.owner == owner)) c.Stop();
-        }
-
         private static void Step(Coroutine c)
         {
             c.lastStep = Time.frameCount;
@@ -350,7 +345,6 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
 
@@ -363,7 +357,6 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             realtimeSinceStartup += dt;
             deltaTime = dt * _timeScale;
             time += deltaTime;
@@ -371,7 +364,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+            time = deltaTime = realtimeSinceStartup = 0f;
             _timeScale = 1f;
         }
     }
@@ -380,7 +373,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -452,8 +444,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine("Debug.Log: " + message);
-        public static void LogWarning(object message) => Console.WriteLine("Debug.LogWarning: " + message);
-        public static void LogError(object message) => Console.WriteLine("Debug.LogError: " + message);
         public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
@@ -478,36 +468,17 @@ namespace UnityEngine
         public static int seed { set => _random = new System.Random(value); }
         public static int Range(int min, int max) => max <= min ? min : _random.Next(min, max);
         public static float Range(float min, float max) => min + (float)_random.NextDouble() * (max - min);
-        public static float value => (float)_random.NextDouble();
     }
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-        public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
-        public static float Abs(float f) => Math.Abs(f);
-        public static float Min(float a, float b) => Math.Min(a, b);
-        public static float Max(float a, float b) => Math.Max(a, b);
-        public static int Min(int a, int b) => Math.Min(a, b);
-        public static int Max(int a, int b) => Math.Max(a, b);
-        public static float Clamp(float v, float min, float max) => Math.Clamp(v, min, max);
-        public static int Clamp(int v, int min, int max) => Math.Clamp(v, min, max);
         public static float Clamp01(float v) => Math.Clamp(v, 0f, 1f);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float Sqrt(float f) => (float)Math.Sqrt(f);
-        public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Cos(float f) => (float)Math.Cos(f);
-        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static int RoundToInt(float f) => (int)Math.Round(f);
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {

@@ -193,8 +193,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour behaviour && gameObject != null) Engine.EnabledChanged(behaviour);
             }
         }
-
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -207,7 +205,6 @@ namespace UnityEngine
             StartCoroutine((IEnumerator)Messages.Find(GetType(), methodName).Invoke(this, null));
 
         public void StopCoroutine(Coroutine routine) => routine?.Stop();
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public class Transform : Component, IEnumerable
@@ -227,8 +224,6 @@ namespace UnityEngine
         }
 
         public Quaternion rotation { get => m_Rotation; set => m_Rotation = value; }
-        public Quaternion localRotation { get => m_Rotation; set => m_Rotation = value; }
-        public Vector3 eulerAngles { get => m_Rotation.eulerAngles; set => m_Rotation = Quaternion.Euler(value); }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
         public Transform parent { get => parentField; set => SetParent(value, true); }
         public Transform root => parentField == null ? this : parentField.root;
@@ -279,7 +274,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get; set; }
-        public Vector2 sizeDelta { get; set; }
     }
 
     public class YieldInstruction { }

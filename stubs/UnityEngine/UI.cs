@@ -14,7 +14,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => _listeners.Add(call);
         public void RemoveListener(UnityAction call) => _listeners.Remove(call);
-        public void RemoveAllListeners() => _listeners.Clear();
 
         public void Invoke()
         {
@@ -69,8 +68,6 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        public RectTransform content { get; set; }
         public float horizontalNormalizedPosition { get; set; }
-        public float verticalNormalizedPosition { get; set; }
     }
 }

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using Example;
 using MiviTra;
+using Xunit;
 
 /// <summary>
 /// Plays the game from its start through the host, as a player would: boot on a save folder, then input lines.
@@ -47,6 +49,9 @@ public class Player
         {
             Console.SetOut(console);
         }
-        return output.ToString();
+        var text = output.ToString();
+        // The stand-in logs a script's exception and goes on, as Unity does; no test passes over one.
+        Assert.False(text.Split('\n').Any(line => line.StartsWith("Exception: ")), text);
+        return text;
     }
 }

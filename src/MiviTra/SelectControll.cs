@@ -134,7 +134,7 @@ namespace MiviTra
 			SelectStageText.SetActive(false);
 			
 			// Coming back from the stage list, the way back to the first page is already stacked.
-			if (_stackActions.Peek() != (System.Action)GoToSelect1) _stackActions.Push(GoToSelect1);
+			if (_stackActions.Count == 0 || _stackActions.Peek() != (System.Action)GoToSelect1) _stackActions.Push(GoToSelect1);
 		}
 		
 		public void GoSelectStage(int battleId)

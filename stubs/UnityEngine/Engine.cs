@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using Newtonsoft.Json;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
@@ -191,7 +190,17 @@ namespace UnityEngine
         private static void Step(Coroutine c)
         {
             c.lastStep = Time.frameCount;
-            if (!c.routine.MoveNext())
+            bool next;
+            try
+            {
+                next = c.routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e, c.owner.GetType().Name + "." + c.routine.GetType().Name);
+                next = false;
+            }
+            if (!next)
             {
                 c.done = true;
                 return;
@@ -249,7 +258,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                Debug.LogException(e.InnerException, target.GetType().Name + "." + name);
             }
         }
     }
@@ -444,6 +453,10 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine("Debug.Log: " + message);
+
+        /// <summary>A script's exception, logged as Unity's console does; the frame goes on.</summary>
+        internal static void LogException(Exception exception, string where) =>
+            Console.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message + " (" + where + ")");
         public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 

@@ -17,7 +17,17 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            foreach (var listener in _listeners.ToArray()) listener();
+            foreach (var listener in _listeners.ToArray())
+            {
+                try
+                {
+                    listener();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e, listener.Method.DeclaringType?.Name + "." + listener.Method.Name);
+                }
+            }
         }
     }
 }

@@ -149,6 +149,19 @@ public class PlayTests : IDisposable
     }
 
     [Fact]
+    public void BigBlockThatBeatsTheOpponentLeadsToTheResult()
+    {
+        StartRound(GameManager.GameStatus.GameMission, 1, 1);
+        ((MissionModeManager)GameManager.Instance.CrrentStateManager).DebugKakoiSan();
+
+        // The Big block plays its kind on the ball before its attack ends the round.
+        Host.Hit("Game/Blocks/BlockBig(Clone)");
+        Host.Frames(300);
+
+        Assert.Equal(GameManager.GameStatus.MissionResult, GameManager.Instance.CurrentStatus);
+    }
+
+    [Fact]
     public void MissionRingOutCostsFiveSeconds()
     {
         StartRound(GameManager.GameStatus.GameMission, 1, 1);

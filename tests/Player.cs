@@ -1,9 +1,10 @@
 using System;
 using System.IO;
-using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text;
 using Example;
 using MiviTra;
-using Xunit;
+using Xunit.Sdk;
 
 /// <summary>
 /// Plays the game from its start through the host, as a player would: boot on a save folder, then input lines.
@@ -40,7 +41,7 @@ public class Player
     {
         var output = new StringWriter();
         var console = Console.Out;
-        Console.SetOut(output);
+        Console.SetOut(new ExceptionWatch(output));
         try
         {
             action();
@@ -49,9 +50,31 @@ public class Player
         {
             Console.SetOut(console);
         }
-        var text = output.ToString();
-        // The stand-in logs a script's exception and goes on, as Unity does; no test passes over one.
-        Assert.False(text.Split('\n').Any(line => line.StartsWith("Exception: ")), text);
-        return text;
+        return output.ToString();
+    }
+
+    /// <summary>Every test's output goes through the watch, whether it plays through a Player or the host.</summary>
+    [ModuleInitializer]
+    internal static void WatchConsole() => Console.SetOut(new ExceptionWatch(Console.Out));
+
+    /// <summary>
+    /// The stand-in logs a script's exception and goes on, as Unity does; the watch fails the test at once,
+    /// so no test passes over one.
+    /// </summary>
+    private sealed class ExceptionWatch : TextWriter
+    {
+        private readonly TextWriter _inner;
+
+        public ExceptionWatch(TextWriter inner) => _inner = inner;
+
+        public override Encoding Encoding => _inner.Encoding;
+
+        public override void Write(char value) => _inner.Write(value);
+
+        public override void WriteLine(string value)
+        {
+            _inner.WriteLine(value);
+            if (value != null && value.StartsWith("Exception: ")) throw new XunitException(value);
+        }
     }
 }

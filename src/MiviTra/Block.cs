@@ -4,8 +4,8 @@ using UnityEngine;
 namespace MiviTra
 {
     /// <summary>
-    /// A block in the field. Each ball contact counts a combo and costs a life; at 0 it sends an
-    /// attack to the opponent, plays its kind and is destroyed.
+    /// A block in the field. Each ball contact counts a combo and costs a life; at 0 it plays its
+    /// kind, sends an attack to the opponent and is destroyed.
     /// </summary>
     public class Block : MonoBehaviour
     {
@@ -104,10 +104,11 @@ namespace MiviTra
                 return;
             }
 
-            // The combo already counts this hit, so the attack carries it.
+            // The kind plays while the ball is still in play: an attack that beats the opponent ends
+            // the round. The combo already counts this hit, so the attack carries it.
             _isBroken = true;
-            _attack(SingletonMonoBehaviour<ResultManager>.Instance.CurrentCombo, transform.position);
             PlayKind(other.gameObject);
+            _attack(SingletonMonoBehaviour<ResultManager>.Instance.CurrentCombo, transform.position);
             SingletonMonoBehaviour<SoundManager>.Instance.PlaySE("SE011");
             Destroy(gameObject);
         }

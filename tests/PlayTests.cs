@@ -132,6 +132,24 @@ public class PlayTests : IDisposable
     }
 
     [Fact]
+    public void BallSetUpAfterARingOutEndsTheWaitForTheBlocks()
+    {
+        StartRound(GameManager.GameStatus.GameMission, 1, 1);
+        foreach (var block in Blocks("Game", "Block01")) HitTwice(block);
+        Host.Frames(2);
+
+        // The set-aside ball rings out; the new ball touches the enclosure once the blocks are born.
+        Host.Move("Ball(Clone)", 50, 0);
+        Host.Frames(70);
+        Host.Hit("Game/Walls2D");
+        ((MissionModeManager)GameManager.Instance.CrrentStateManager).DebugKakoiSan();
+        HitTwice(Blocks("Game", "Block01")[0]);
+        Host.Frames(300);
+
+        Assert.Equal(GameManager.GameStatus.MissionResult, GameManager.Instance.CurrentStatus);
+    }
+
+    [Fact]
     public void BlocksStayAwayOnceTheOpponentIsBeaten()
     {
         StartRound(GameManager.GameStatus.GameMission, 1, 1);

@@ -65,19 +65,24 @@ namespace MiviTra
         }
 
         /// <summary>
-        /// Called on touching the enclosure: the ball comes back only once CanReturn has allowed it.
+        /// Called on touching the enclosure: once CanReturn has allowed it, a reserved ball comes back,
+        /// and any ball in play (such as one set up after a ring-out) ends BlockManager's wait.
         /// </summary>
         public void Return()
         {
-            if (!_isReserved || !_canReturn)
+            if (!_canReturn)
             {
                 return;
             }
 
-            _isReserved = false;
             _canReturn = false;
-            gameObject.layer = _layer;
-            GetComponent<SpriteRenderer>().DOFade(1, 0.1f);
+            if (_isReserved)
+            {
+                _isReserved = false;
+                gameObject.layer = _layer;
+                GetComponent<SpriteRenderer>().DOFade(1, 0.1f);
+            }
+
             var blockManager = FindObjectOfType<BlockManager>();
             if (blockManager != null)
             {

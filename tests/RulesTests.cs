@@ -70,13 +70,14 @@ public class RulesTests
     [InlineData(25, 3.25)]
     public void DamageBonusGrowsWithTheComboUpToItsMax(int combo, double expected)
     {
-        Assert.Equal(expected, MiviTraUtil.DamegeBonus(combo));
+        Assert.Equal((decimal)expected, MiviTraUtil.DamegeBonus(combo));
     }
 
     [Theory]
     [InlineData(50, 200, 5, 450)]
     [InlineData(0, 100, 20, 200)]
     [InlineData(100, 110, 0, 220)]
+    [InlineData(40, 110, 5, 231)]
     public void MissionGoldIsLifeTimesComboAndTimeBonusAndIsAddedToRyo(int timeLeft, int lifeMax, int maxCombo, int gold)
     {
         _resultManager.SetMissionResult(1, 1, true, timeLeft, 90, lifeMax, maxCombo, true);

@@ -55,13 +55,31 @@ namespace Example
                 Click(window, "SeOff", () => option.OnSeButton(false));
                 Click(window, "GuideOn", () => option.OnGuideOff(false));
                 Click(window, "GuideOff", () => option.OnGuideOff(true));
+                foreach (var name in new[] { "Bgm", "Se", "Guide" }) Pair(ButtonAt(window, name + "On"), ButtonAt(window, name + "Off"));
                 Click(window, "Close", () => Object.Destroy(window));
             });
             return root;
         }
 
         private static void Click(GameObject parent, string path, Action action) =>
-            parent.transform.Find(path).GetComponent<Button>().onClick.AddListener(() => action());
+            ButtonAt(parent, path).onClick.AddListener(() => action());
+
+        private static Button ButtonAt(GameObject parent, string path) => parent.transform.Find(path).GetComponent<Button>();
+
+        /// <summary>As an On/Off pair's OnClick lists do in the scene: after its handler, the pressed button locks and its partner unlocks.</summary>
+        private static void Pair(Button on, Button off)
+        {
+            on.onClick.AddListener(() =>
+            {
+                on.interactable = false;
+                off.interactable = true;
+            });
+            off.onClick.AddListener(() =>
+            {
+                off.interactable = false;
+                on.interactable = true;
+            });
+        }
 
         /// <summary>The demo clip ends by going on, or the skip button does.</summary>
         private static GameObject OpeningDemo()
@@ -158,6 +176,8 @@ namespace Example
             var seOn = Button(root, "UI/PoseWindow/SeOn", () => pose.OnSeButton(true));
             var seOff = Button(root, "UI/PoseWindow/SeOff", () => pose.OnSeButton(false));
             Set(Set(Set(Set(pose, "bgmOnButton", bgmOn), "bgmOffButton", bgmOff), "SeOnButton", seOn), "SeOffButton", seOff);
+            Pair(bgmOn, bgmOff);
+            Pair(seOn, seOff);
             Button(root, "UI/PoseWindow/Close", () => pose.gameObject.SetActive(false));
             stage.StagePoseWindow = pose.gameObject;
 

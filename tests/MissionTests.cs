@@ -115,6 +115,9 @@ public class MissionTests
 
         _player.Do("click PoseWindow/BgmOff");
         Assert.False(SoundManager.Instance.IsPlayBGM());
+        // Off frees its On, which can be pressed after the window is closed and reopened.
+        Assert.DoesNotContain("not interactable", _player.Do("click PoseWindow/Close", "click UI/PoseButton", "click PoseWindow/BgmOn"));
+        Assert.True(SoundManager.Instance.IsPlayBGM());
 
         _player.Do("click PoseWindow/Select", "frames 2", "click YesNoPanel/No", "frames 2");
         Assert.True(Active("Game/UI/PoseWindow"));

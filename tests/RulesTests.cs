@@ -264,16 +264,19 @@ public class RulesTests
                 var missions = _context.MissionMasterCacheRepository.FindById(stage.BattleId, stage.StageId);
                 Assert.Equal(new[] {1, 2, 3}, missions.Select(x => x.Serial));
                 Assert.NotNull(_context.BallMasterCacheRepository.FindById(stage.BattleId, stage.StageId));
-                Assert.True(_context.BlockMasterCacheRepository.FindByBattleIdAndStageId(stage.BattleId, stage.StageId)
-                    .Count(x => x.Type == BlockType.Normal) >= 2);
+                var blocks = _context.BlockMasterCacheRepository.FindByBattleIdAndStageId(stage.BattleId, stage.StageId);
+                Assert.True(blocks.Count(x => x.Type == BlockType.Normal) >= 2);
+                // A combo chain ends on the enclosure and the blocks come back only after it: it holds their Life at most.
+                Assert.All(missions.Where(x => x.Type == MissionType.Combo), x => Assert.InRange(x.Value, 1, blocks.Sum(b => b.Life)));
                 Assert.NotEmpty(_context.KakoMasterCacheRepository.FindByBattleIdAndStageId(stage.BattleId, stage.StageId));
             }
             Assert.Contains(_context.MissionMasterCacheRepository.FindById(kakoiSan.BattleId, stages.Max(x => x.StageId)),
                 x => x.Type == MissionType.IsClear);
             Assert.Contains(shop.FindByType(ShopItemType.Avatar), x => x.BattleId == kakoiSan.BattleId && x.ImageName == kakoiSan.AvatarName);
-            Assert.Contains(shop.FindByType(ShopItemType.KakoiSanInfomation), x => x.BattleId == kakoiSan.BattleId);
+            // The shop's dialogs put the item's name before "の情報は" and "と勝負するには": it is the opponent's.
+            Assert.Contains(shop.FindByType(ShopItemType.KakoiSanInfomation), x => x.BattleId == kakoiSan.BattleId && x.Name == kakoiSan.Name);
             Assert.Equal(kakoiSan.Type == KakoiSanType.Buy,
-                shop.FindByType(ShopItemType.KakoiSanStage).Any(x => x.BattleId == kakoiSan.BattleId));
+                shop.FindByType(ShopItemType.KakoiSanStage).Any(x => x.BattleId == kakoiSan.BattleId && x.Name == kakoiSan.Name));
         }
     }
 }

@@ -45,14 +45,16 @@ public class SelectTests : IDisposable
     private void ToStages(int battleId) =>
         _player.Do("click BattleMode/Mission", "frames 2", $"click KakoiSan/List/BattleButton{battleId:00}(Clone)", "frames 2");
 
-    // Starts the stage at index and beats the opponent: two hits on each normal block, then the enclosure returns the ball.
+    // Starts the stage at index and beats the opponent: hits on the normal blocks, and the enclosure returns the ball
+    // whenever the blocks come back; once the ball is gone, the result follows.
     private void WinStage(int index)
     {
         _player.Do($"click Select/Stage/List/StageItem(Clone)[{index}]", "frames 60", "touch", "frames 120");
-        for (var i = 0; i < 30 && Player.Status == GameManager.GameStatus.GameMission; i++)
+        for (var i = 0; i < 120 && Player.Status == GameManager.GameStatus.GameMission; i++)
         {
-            foreach (var _ in Enumerable.Range(0, 4)) _player.Do("hit Blocks/BlockNormal(Clone)", "frames 1");
-            _player.Do("frames 40", "hit Walls2D/KakoBlock(Clone)", "frames 2");
+            var hit = _player.Do("hit Blocks/BlockNormal(Clone)", "frames 1");
+            if (hit.Contains("passes through")) _player.Do("frames 40", "hit Walls2D/KakoBlock(Clone)", "frames 2");
+            if (hit.Contains("No ball")) _player.Do("frames 60");
         }
     }
 

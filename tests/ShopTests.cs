@@ -51,7 +51,7 @@ public class ShopTests : IDisposable
         Assert.Equal(new[] { false, true, true, true, true, false }, Cards("Stage").SelectMany(x => new[] { Shown(x, "LeftArrow"), Shown(x, "RightArrow") }));
 
         _player.Do("click Lists/Info/ShopItem(Clone)[0]", "frames 2");
-        Assert.Equal("チョウさんの情報\nの情報は\n 120 両だぜ\n買ってくかい？", Question);
+        Assert.Equal("チョウさん\nの情報は\n 120 両だぜ\n買ってくかい？", Question);
         Assert.Contains("Achievement reported: GOOGLE_PLAY_ACHIEVEMENT_ID_25 100", _player.Do("click YesNoPanel/Yes", "frames 2"));
         Assert.True(Playing(Cards("Info").Single(x => x.name == "ShopItemPurchased(Clone)"), "ShopPurchasedOpen"));
         Assert.Equal((9880L, 201L), (Saved().UserInformation.Ryo, Saved().UserShopHistoryList.Single()));

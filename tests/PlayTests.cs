@@ -138,7 +138,8 @@ public class PlayTests : IDisposable
         foreach (var block in Blocks("Game", "Block01")) HitTwice(block);
         Host.Frames(2);
 
-        // The set-aside ball rings out; the new ball touches the enclosure once the blocks are born.
+        // The set-aside ball rings out; the new ball touches the enclosure once the blocks are born. A BlockManager
+        // still waiting would look for the ball every frame and throw once the opponent is beaten.
         Host.Move("Ball(Clone)", 50, 0);
         Host.Frames(70);
         Host.Hit("Game/Walls2D");

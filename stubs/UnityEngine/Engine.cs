@@ -457,6 +457,7 @@ namespace UnityEngine
         /// <summary>A script's exception, logged as Unity's console does; the frame goes on.</summary>
         internal static void LogException(Exception exception, string where) =>
             Console.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message + " (" + where + ")");
+
         public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 

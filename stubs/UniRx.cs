@@ -188,25 +188,6 @@ namespace UniRx
         }
     }
 
-    public static class ObservableTriggerExtensions
-    {
-        /// <summary>Fires on every Update of the component's GameObject, through a hidden trigger component.</summary>
-        public static IObservable<Unit> UpdateAsObservable(this Component component)
-        {
-            if (component == null)
-            {
-                return new Subject<Unit>(); // never fires
-            }
-            var gameObject = component.gameObject;
-            var trigger = gameObject.GetComponent<ObservableUpdateTrigger>();
-            if (trigger == null)
-            {
-                trigger = gameObject.AddComponent<ObservableUpdateTrigger>();
-            }
-            return trigger.UpdateAsObservable();
-        }
-    }
-
     public static class UnityUIComponentExtensions
     {
         public static IObservable<Unit> OnClickAsObservable(this Button button)
@@ -234,6 +215,25 @@ namespace UniRx
 
 namespace UniRx.Triggers
 {
+    public static class ObservableTriggerExtensions
+    {
+        /// <summary>Fires on every Update of the component's GameObject, through a hidden trigger component.</summary>
+        public static IObservable<Unit> UpdateAsObservable(this Component component)
+        {
+            if (component == null)
+            {
+                return new Subject<Unit>(); // never fires
+            }
+            var gameObject = component.gameObject;
+            var trigger = gameObject.GetComponent<ObservableUpdateTrigger>();
+            if (trigger == null)
+            {
+                trigger = gameObject.AddComponent<ObservableUpdateTrigger>();
+            }
+            return trigger.UpdateAsObservable();
+        }
+    }
+
     /// <summary>Publishes its GameObject's Update.</summary>
     public sealed class ObservableUpdateTrigger : MonoBehaviour
     {

@@ -138,7 +138,17 @@ public class MissionTests
     {
         ToRound();
         _player.Do("touch", "frames 100", "swipe 200 0");
-        Assert.NotEqual(0f, GameObject.Find("Walls2D").GetComponent<Rigidbody2D>().rotation);
+        var walls = GameObject.Find("Walls2D").GetComponent<Rigidbody2D>();
+        Assert.NotEqual(0f, walls.rotation);
+        // A drag to the right along the top of the enclosure turns it clockwise.
+        var rotation = walls.rotation;
+        foreach (var (phase, x) in new[] { (TouchPhase.Began, 540f), (TouchPhase.Moved, 640f), (TouchPhase.Ended, 640f) })
+        {
+            Input.touches = new[] { new Touch { phase = phase, position = new Vector2(x, 1400) } };
+            Host.Frames(1);
+        }
+        Input.touches = new Touch[0];
+        Assert.True(walls.rotation < rotation);
 
         // 90 s with the guide at 20 s left.
         _player.Do("frames 4200");

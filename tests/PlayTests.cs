@@ -168,32 +168,40 @@ public class PlayTests : IDisposable
     }
 
     [Fact]
-    public void BigBlockThatBeatsTheOpponentLeadsToTheResult()
+    public void BigBlockThatBeatsTheOpponentInTheLastSecondLeadsToTheResult()
     {
         StartRound(GameManager.GameStatus.GameMission, 1, 1);
         ((MissionModeManager)GameManager.Instance.CrrentStateManager).DebugKakoiSan();
+        while (TimeLeft("Game/BattleHeader/BGImage/TimeBG/Time") > 1) Host.Frames(1);
+        Host.Frames(35);
 
-        // The Big block plays its kind on the ball before its attack ends the round.
+        // The Big block plays its kind on the ball before its attack ends the round. The clock stops
+        // while the final effect, 0.5 s, flies, though less time is left.
         Host.Hit("Game/Blocks/BlockBig(Clone)");
         Host.Frames(300);
 
         Assert.Equal(GameManager.GameStatus.MissionResult, GameManager.Instance.CurrentStatus);
+        Assert.Equal(1, ResultManager.Instance.CurrentMissionModeResult.TimeLeft);
     }
 
     [Fact]
-    public void MissionRingOutCostsFiveSeconds()
+    public void MissionRingOutCostsFiveSecondsAndCountsInAgain()
     {
         StartRound(GameManager.GameStatus.GameMission, 1, 1);
         const string time = "Game/BattleHeader/BGImage/TimeBG/Time";
         var before = TimeLeft(time);
 
         Host.Move("Ball(Clone)", 50, 0);
-        // UIRingOut lasts 1 s, during which the clock is stopped; then the penalty.
+        // UIRingOut lasts 1 s, during which the clock is stopped; then the penalty and the count-in.
         Host.Frames(70);
-
-        Assert.InRange(before - TimeLeft(time), 5, 6);
         var ball = GameObject.FindWithTag("Player");
         Assert.Equal(new Vector3(0, -1.5f, 0), ball.transform.position);
+        Assert.Equal(BallBase.BallStatus.WaitForStart, ball.GetComponent<Ball2D>().ballStatus);
+
+        // UI_Anim_Ready lasts 1.5 s again, then the ball is launched and the clock shows the penalty.
+        Host.Frames(90);
+        Assert.Equal(BallBase.BallStatus.Do, ball.GetComponent<Ball2D>().ballStatus);
+        Assert.InRange(before - TimeLeft(time), 5, 6);
     }
 
     [Fact]
@@ -201,9 +209,12 @@ public class PlayTests : IDisposable
     {
         StartRound(GameManager.GameStatus.GameDaily, 16, 1);
         Host.Move("Ball(Clone)", 0, -50);
-        // Rest lasts as long as UIRingOut, 1 s, then the ball is launched again.
+        // Rest lasts as long as UIRingOut, 1 s, then the count-in, 1.5 s, with the clock stopped.
         Host.Frames(70);
         Assert.Equal(4, KakoCount());
+        Assert.Equal(BallBase.BallStatus.WaitForStart, GameObject.FindWithTag("Player").GetComponent<Ball2D>().ballStatus);
+        Host.Frames(90);
+        Assert.Equal(BallBase.BallStatus.Do, GameObject.FindWithTag("Player").GetComponent<Ball2D>().ballStatus);
 
         var kako = GameObject.Find("DailyGame/Walls2D").Children().First(x => x.CompareTag("Kako"));
         kako.SendMessage("OnCollisionExit2D", new Collision2D(GameObject.FindWithTag("Player")));

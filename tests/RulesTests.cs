@@ -209,7 +209,7 @@ public class RulesTests
     }
 
     [Fact]
-    public void DailyModeOpensOnlyFromTheCallAfterTheFourthClearOfBattle1()
+    public void DailyModeOpensFromTheFourthClearOfBattle1()
     {
         var user = NewUser();
         for (var stageId = 1; stageId <= 3; stageId++)
@@ -221,7 +221,6 @@ public class RulesTests
 
         user.AddNextStage(1, 4);
 
-        Assert.False(user.IsOpenDaily());
         Assert.True(user.IsOpenDaily());
         Assert.True(NewUser().IsOpenDaily());
     }

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using Example;
 using MiviTra;
+using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -108,7 +110,17 @@ public class ShopTests : IDisposable
         Assert.Equal(new[] { false, true, true, false }, new[] { 0, 1, 2, 15 }.Select(i => cards[i].GetComponentInChildren<Image>().color.r < 1));
         _player.Do("click Lists/Avatar/ShopItem(Clone)[1]", "frames 2");
         Assert.Equal(("フジを\nクリアすると\n買えるようになるぜぃ", null), (Popup, Question));
-        _player.Do("touch", "frames 60", "click Lists/Avatar/ShopItem(Clone)[0]", "frames 2");
+        // A finger held down taps the popup once.
+        var oks = 0;
+        GameObject.Find("Dialog(Clone)").GetComponent<Dialog>().OnOkAsObservable().Subscribe(_ => oks++);
+        foreach (var phase in new[] { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Stationary })
+        {
+            Input.touches = new[] { new Touch { phase = phase } };
+            Host.Frames(1);
+        }
+        Input.touches = new Touch[0];
+        Assert.Equal(1, oks);
+        _player.Do("frames 60", "click Lists/Avatar/ShopItem(Clone)[0]", "frames 2");
         Assert.Equal("「チョウ柄」\nを買うには \n600 両必要だぜ\n買ってくかい？", Question);
     }
 
@@ -129,13 +141,14 @@ public class ShopTests : IDisposable
         Assert.Equal(ball, GameObject.FindWithTag("Player").GetComponent<Ball2D>().AvatarName);
     }
 
-    // Guards the info window: name, description and the opponent's character, Damage on its button.
+    // Guards the info window: name, description and only the last opened opponent's character, Damage on its button.
     [Fact]
     public void ABoughtInfoCardShowsItsOpponent()
     {
         ToShop(user => user.UserShopHistoryList.AddRange(new long[] { 201, 202 }));
 
-        _player.Do("click Lists/Info/ShopItemPurchased(Clone)[1]", "frames 2", "click KakoiSanBase/Button", "frames 1");
+        _player.Do("click Lists/Info/ShopItemPurchased(Clone)[0]", "frames 2", "click InfoWindow/Window/Close",
+            "click Lists/Info/ShopItemPurchased(Clone)[1]", "frames 2", "click KakoiSanBase/Button", "frames 1");
 
         Assert.Equal(("フジさん", "山のように動じないカコイさん。"), (Text("Window/Header/Caption"), Text("Window/Footer/Description")));
         Assert.Equal(new[] { "Kakoisan02(Clone)" }, Children("KakoiSanBase/KakoiMask").Select(x => x.name));

@@ -148,6 +148,7 @@ namespace MiviTra
 
         private void onCompleteBiggerHandler()
         {
+            _biggerEffector?.Dispose();
             _biggerEffector = Observable.Timer(TimeSpan.FromSeconds(5))
                 .Subscribe(_ => { UndoBigger(); })
                 .AddTo(gameObject);
@@ -210,7 +211,11 @@ namespace MiviTra
                     _arrow.gameObject.SetActive(false);
                     _blockTimer = BlockTimer;
                     // The coroutine handle is kept so block hits can stop and restart the
-                    // countdown.
+                    // countdown, and a relaunch stops the countdown of the launch before.
+                    if (_coroutine != null)
+                    {
+                        StopCoroutine(_coroutine);
+                    }
                     _coroutine = StartCoroutine("Countdown");
                     ballStatus = BallStatus.Do;
                     break;

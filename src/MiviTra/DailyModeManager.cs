@@ -125,6 +125,7 @@ namespace MiviTra {
           var outState = UiGame.GetCurrentAnimatorStateInfo(0);
           if (outState.normalizedTime >= 1) {
             _dailyStatus = GameDailyStatus.Start;
+            UiGame.CrossFade("UI_Anim_Ready", 0);
             LineManager.Instance.ChangeStatusExtra();
           }
 

@@ -374,6 +374,7 @@ namespace MiviTra
             else
             {
                 Debug.Log("準備NG");
+                _bonus = 0;
 
                 UIDailyResultAnimator.Play("UIResultDailyStep3");
             }

@@ -45,6 +45,8 @@ namespace MiviTra
 
         [NonSerialized]
         private Mode mode;
+        [NonSerialized]
+        private float popupStartY;
 
         private static UnityEngine.Object dialogResource
         {
@@ -87,9 +89,10 @@ namespace MiviTra
                 dialog.DialogPanel.SetActive(false);
                 dialog.PopupPanel.SetActive(true);
                 dialog.PopupMessage.text = message;
+                dialog.popupStartY = dialog.PopupPanel.GetComponent<RectTransform>().anchoredPosition.y;
                 dialog.PopupPanel.GetComponent<RectTransform>().DOAnchorPosY(-115f, 0.25f);
 
-                (dialog.UpdateAsObservable().Where(_ => Input.GetMouseButtonDown(0) || Input.touches.Any())).Subscribe(_ => dialog.OnOk(Unit.Default)).AddTo(dialog);
+                (dialog.UpdateAsObservable().Where(_ => Input.GetMouseButtonDown(0) || Input.touches.Any(x => x.phase == TouchPhase.Began))).Subscribe(_ => dialog.OnOk(Unit.Default)).AddTo(dialog);
             }
             else
             {
@@ -119,7 +122,8 @@ namespace MiviTra
                     x.DOFade(0f, 0.25f);
                 });
 
-                this.PopupPanel.GetComponent<RectTransform>().DOAnchorPosY(-115f, 0.5f).OnComplete(() =>
+                // Slides back to where the popup slid in from.
+                this.PopupPanel.GetComponent<RectTransform>().DOAnchorPosY(this.popupStartY, 0.5f).OnComplete(() =>
                 {
                     this.gameObject.SetActive(false);
                     UnityEngine.Object.Destroy(this.gameObject);

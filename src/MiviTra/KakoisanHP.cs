@@ -2,6 +2,7 @@ namespace MiviTra
 {
     using System;
     using UniRx;
+    using UniRx.Triggers;
     using UnityEngine;
     using UnityEngine.UI;
 

@@ -171,6 +171,7 @@ namespace MiviTra
                         TimePenalty(5);
                         SingletonMonoBehaviour<LineManager>.Instance.ChangeStatusExtra();
                         _missionStatus = GameMissionStatus.Start;
+                        UiGame.CrossFade("UI_Anim_Ready",0);
                     }
 
                     break;
@@ -498,8 +499,9 @@ namespace MiviTra
 				var comboEffectBazier = comboEffect.GetComponentInChildren<HommingBezier>();
                 var trail = comboEffect.GetComponentInChildren<TrailRenderer>();
 				trail.startWidth =(float) damege * 2;
-                // Balls and pause are stopped right away so that no more hits or time-outs happen
-                // during the final effect. Clear is set only when the effect lands.
+                // Balls, pause and the timer are stopped right away so that no more hits or
+                // time-outs happen during the final effect. Clear is set only when the effect lands.
+                _missionStatus = GameMissionStatus.OutOfStatus;
                 StageManager.BallStop();
                 StageManager.BallDestroy();
                 SecondBallKillAll();

@@ -349,10 +349,9 @@ namespace MiviTra
             {
                 UserInformation.IsOpenDailyMode = true;
                 SaveUserInformation();
+                return true;
             }
 
-            // The call that first sets the flag still returns false; true comes only on later
-            // calls.
             return false;
         }
 

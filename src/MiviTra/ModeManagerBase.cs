@@ -167,8 +167,11 @@ namespace MiviTra
             int second = (int)Math.Ceiling(Seconds);
             if (second == (int) GuideTime)
             {
-                IsSiren = true;
-                ViewGuide(second);
+                if (!IsSiren)
+                {
+                    IsSiren = true;
+                    ViewGuide(second);
+                }
                 CountDown.enabled = true;
                 CountDown.text = second.ToString();
                

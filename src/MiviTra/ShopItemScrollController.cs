@@ -293,15 +293,19 @@ namespace MiviTra
                     case ShopItemType.KakoiSanInfomation:
                         button.onClick.AddListener(() =>
                         {
-                            // Every click instantiates another character under KakoiMask and adds
-                            // another listener to attackButton. The attack listener always uses
-                            // the latest _animator.
+                            // Every click replaces the character under KakoiMask and the
+                            // listener on attackButton, which uses the new _animator.
                             InfoWindowPanel.SetActive(true);
                             var kakoiSanMaster = ResultManager.Instance.MiviTraContext.KakoiSanMasterCacheRepository.FindById(master.BattleId);
                             var title = InfoWindowPanel.Child("Window/Header/Caption").GetComponent<Text>();
                             title.text = kakoiSanMaster.Name;
                             var kakoiMask = InfoWindowPanel.Child("Window/Body/KakoiSanBase/KakoiMask");
                             var attackButton = InfoWindowPanel.Child("Window/Body/KakoiSanBase/Button").GetComponent<Button>();
+                            foreach (var shown in kakoiMask.Children())
+                            {
+                                Destroy(shown);
+                            }
+                            attackButton.onClick.RemoveAllListeners();
                             var kakoiSan = Resources.Load(master.PrefabName);
                             var character = Instantiate(kakoiSan) as GameObject;
                             character.transform.SetParent(kakoiMask.transform, false);

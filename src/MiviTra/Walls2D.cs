@@ -123,9 +123,9 @@ namespace MiviTra {
 
             //タッチ操作
             if (_tap) {
-                // The y axis is flipped before the world conversion so the side tests below pick
-                // the quadrant of the touch.
-                var pos = new Vector3(this._pos.x, Screen.height - this._pos.y, -1f);
+                // Touch positions and the world conversion both count y from the bottom, so the
+                // side tests below pick the quadrant of the touch.
+                var pos = new Vector3(this._pos.x, this._pos.y, -1f);
                 var tapPos = Camera.ScreenToWorldPoint(pos);
                 var coeffW = (_pos.x - _old_pos.x) * Coefficient;
                 var coeffH = (_pos.y - _old_pos.y) * Coefficient;

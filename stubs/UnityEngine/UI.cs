@@ -14,6 +14,7 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => _listeners.Add(call);
         public void RemoveListener(UnityAction call) => _listeners.Remove(call);
+        public void RemoveAllListeners() => _listeners.Clear();
 
         public void Invoke()
         {

@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Saving across restarts, the debug screen and achievements (issue 14), through the host.</summary>
+/// <summary>Saving across restarts, the debug screen and achievements, through the host.</summary>
 public class SaveTests : IDisposable
 {
     private readonly Player _player = new Player();

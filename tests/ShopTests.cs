@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The shop (issue 13) through the host, on a save written before the boot by the game's own code.</summary>
+/// <summary>The shop through the host, on a save written before the boot by the game's own code.</summary>
 public class ShopTests : IDisposable
 {
     private readonly Player _player = new Player();

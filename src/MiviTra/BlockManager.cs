@@ -74,8 +74,8 @@ namespace MiviTra {
                         case Status.Do:
                             // A null entry counts as done, so destroyed blocks do not stall the
                             // round; an empty list is done at once.
-                            var allOutOfRange = _colliderlist.All(x => null == x || x.enabled);
-                            if (allOutOfRange) {
+                            var allEnabled = _colliderlist.All(x => null == x || x.enabled);
+                            if (allEnabled) {
                                 _player = GameObject.FindGameObjectWithTag("Player");
                                 var returnReserver = _player.GetComponent<IBallPoolReserver>();
                                 // CanReturn is repeated every frame while the condition holds,

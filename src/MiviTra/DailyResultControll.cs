@@ -437,19 +437,19 @@ namespace MiviTra
         {
             // The text holds the KakoiSan name, the beat count and the total before the ad bonus.
             // It is URL-escaped so the newlines and symbols survive the query string.
-            var HelpString =
+            var content =
                 string.Format(
                     "【{0}のあらかせぎ】{1}撃で{2}両を荒稼ぎ！",
                     SingletonMonoBehaviour<ResultManager>.Instance.MiviTraContext.KakoiSanMasterCacheRepository.FindById(SingletonMonoBehaviour<ResultManager>.Instance.CurrentBattleId).Name, _result.BeatNum, _getGold) + "\n[Android]https://goo.gl/UQ1TQp\n[iOS]https://goo.gl/dBPCiC\n";
-          Application.OpenURL("http://line.naver.jp/R/msg/text/?" + WWW.EscapeURL(HelpString));
+          Application.OpenURL("http://line.naver.jp/R/msg/text/?" + WWW.EscapeURL(content));
         }
         public void TwitterBotton()
         {
-            var HelpString =
+            var content =
                 string.Format(
                     "【{0}のあらかせぎ】{1}撃で{2}両を荒稼ぎ！ #かこだま #kakodama ",
                     SingletonMonoBehaviour<ResultManager>.Instance.MiviTraContext.KakoiSanMasterCacheRepository.FindById(SingletonMonoBehaviour<ResultManager>.Instance.CurrentBattleId).Name, _result.BeatNum, _getGold) + "\n[Android]https://goo.gl/UQ1TQp\n[iOS]https://goo.gl/dBPCiC\n";
-            Application.OpenURL("http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(HelpString));
+            Application.OpenURL("http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(content));
         }
     }
 }

@@ -23,7 +23,7 @@ namespace MiviTra
                     .Concat(
                         SingletonMonoBehaviour<ResultManager>.Instance.MiviTraContext.KakoiSanMasterCacheRepository.FindByType(KakoiSanType.Buy));
 
-            var tAMList = new System.Collections.Generic.List<UserMissionModeData>();
+            var missionDataList = new System.Collections.Generic.List<UserMissionModeData>();
 
             foreach (var kakoiSanMaster in kakoiSanList)
             {
@@ -38,9 +38,9 @@ namespace MiviTra
                         return stageData;
                     }).ToList()
                 };
-                tAMList.Add(mode);
+                missionDataList.Add(mode);
             }
-            SingletonMonoBehaviour<ResultManager>.Instance.MiviTraUser.UserMissionDataList = tAMList;
+            SingletonMonoBehaviour<ResultManager>.Instance.MiviTraUser.UserMissionDataList = missionDataList;
             SingletonMonoBehaviour<ResultManager>.Instance.MiviTraUser.Save();
         }
         public void Close()

@@ -127,11 +127,11 @@ namespace MiviTra {
         }
 
         private void DrawLaser(Vector2 startPoint, Vector2 rayDir, int n) {
-            var _points = new List<Vector2>();
+            var points = new List<Vector2>();
             for (int i = 0; i < n; i++) {
                 RaycastHit2D hit = Physics2D.CircleCast(startPoint, 1.5f, rayDir);
                 if (hit.collider != null) {
-                    _points.Add(startPoint);
+                    points.Add(startPoint);
                     Vector2 reflectVector = hit.point - startPoint;
                     Vector2 endOfVector = hit.point - rayDir;
                     rayDir = Vector2.Reflect(reflectVector.normalized, hit.normal);
@@ -142,13 +142,13 @@ namespace MiviTra {
                 }
             }
 
-            if (_points.Count > 2) {
+            if (points.Count > 2) {
             }
         }
 
         private void DrawLines() {
-            var player = GameObject.FindGameObjectWithTag("BallGuide");
-            if (player == null) {
+            var guide = GameObject.FindGameObjectWithTag("BallGuide");
+            if (guide == null) {
                 return;
             }
 
@@ -157,7 +157,7 @@ namespace MiviTra {
                 return;
             }
 
-            var ballGuide = player.GetComponent<BallGuide>();
+            var ballGuide = guide.GetComponent<BallGuide>();
             var refrectInfos = ballGuide.GetVertex();
             var refrectCount = 0;
             foreach (var refrectInfo in refrectInfos) {
@@ -231,9 +231,9 @@ namespace MiviTra {
                     return;
                 }
 
-                var miviTra = player.GetComponent<Rigidbody2D>();
-                GuideBallStartPosition = miviTra.position;
-                GuideBallVelocity = miviTra.velocity;
+                var rigidbody2D = player.GetComponent<Rigidbody2D>();
+                GuideBallStartPosition = rigidbody2D.position;
+                GuideBallVelocity = rigidbody2D.velocity;
                 _status = GuideLineStatus.Init;
             }
         }
@@ -254,9 +254,9 @@ namespace MiviTra {
                 return;
             }
 
-            var miviTra = player.GetComponent<Rigidbody2D>();
-            GuideBallStartPosition = miviTra.position;
-            GuideBallVelocity = miviTra.velocity;
+            var rigidbody2D = player.GetComponent<Rigidbody2D>();
+            GuideBallStartPosition = rigidbody2D.position;
+            GuideBallVelocity = rigidbody2D.velocity;
             _status = GuideLineStatus.Init;
         }
 

@@ -176,8 +176,8 @@ namespace MiviTra
 
                     break;
                 case GameMissionStatus.Clear:
-                    var stateTimeUpInfo =UiGame.GetCurrentAnimatorStateInfo(0);
-                    if (stateTimeUpInfo.normalizedTime >= 1)
+                    var stateClearInfo =UiGame.GetCurrentAnimatorStateInfo(0);
+                    if (stateClearInfo.normalizedTime >= 1)
                     {
                         // MaxCombo is folded in here because Combo only increments CurrentCombo
                         // and does not update the maximum.
@@ -458,11 +458,11 @@ namespace MiviTra
         protected override void InvokeAtack(int combo, Vector3 postion)
         {
 
-            var damege = MiviTraUtil.DamegeBonus(combo);
+            var damegeBonus = MiviTraUtil.DamegeBonus(combo);
 
            // Damage is ten times the combo bonus, truncated. For example, a bonus of 1.25 gives
            // 12.
-           var damegeInt =(int) (10 * damege);
+           var damegeInt =(int) (10 * damegeBonus);
 
             // z = -10 places the popup and the effect in front of the stage sprites.
             postion.z = -10;
@@ -480,7 +480,7 @@ namespace MiviTra
 				
                 var comboEffectBazier = comboEffect.GetComponentInChildren<HommingBezier>();
                 var trail = comboEffect.GetComponentInChildren<TrailRenderer>();
-                trail.startWidth =(float) damege * 2;
+                trail.startWidth =(float) damegeBonus * 2;
                 comboEffectBazier.Callback = (() =>
                 {
                     KakoisanAnim.Play("Damage", 0, 0);
@@ -498,7 +498,7 @@ namespace MiviTra
 				var comboEffect = UnityEngine.Object.Instantiate(_finalEffectPrefab, postion, Quaternion.identity) as GameObject;
 				var comboEffectBazier = comboEffect.GetComponentInChildren<HommingBezier>();
                 var trail = comboEffect.GetComponentInChildren<TrailRenderer>();
-				trail.startWidth =(float) damege * 2;
+				trail.startWidth =(float) damegeBonus * 2;
                 // Balls, pause and the timer are stopped right away so that no more hits or
                 // time-outs happen during the final effect. Clear is set only when the effect lands.
                 _missionStatus = GameMissionStatus.OutOfStatus;

@@ -101,9 +101,9 @@ namespace MiviTra
         protected void SecondBallKillAll()
         {
             var secondBalls = GameObject.FindGameObjectsWithTag("SecondBall"); 
-            foreach (var VARIABLE in secondBalls)
+            foreach (var secondBall in secondBalls)
             {
-                var second = VARIABLE.GetComponent<SecondBall>();
+                var second = secondBall.GetComponent<SecondBall>();
                 second.KillMe();
             }
         }

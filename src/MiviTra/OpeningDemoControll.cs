@@ -9,14 +9,14 @@ namespace MiviTra
         [SerializeField]
         private SceneChanger SceneChanger;
 
-        IStateManager _stageManager;
+        IStateManager _stateManager;
         /// <summary>
         /// The state manager is fetched once in Awake, so it must already exist on GameManager
         /// before this object wakes.
         /// </summary>
         public  void Awake()
         {
-            _stageManager = SingletonMonoBehaviour<GameManager>.Instance.CrrentStateManager;
+            _stateManager = SingletonMonoBehaviour<GameManager>.Instance.CrrentStateManager;
 
         }
         public void GetSet()
@@ -29,7 +29,7 @@ namespace MiviTra
             // Once the scene-change animation finishes, this calls ChangeStatusEnd every frame
             // while the flag stays set.
             if (SceneChanger.ChangeFlag)
-                _stageManager.ChangeStatusEnd();
+                _stateManager.ChangeStatusEnd();
         }
     }
 }

@@ -168,14 +168,14 @@ namespace MiviTra
 			{
 				foreach (var mission in _modeResult.Mission)
 				{
-					UserMissonHistory om = userMission.FirstOrDefault(x => x.Serial == mission.Serial);
+					UserMissonHistory history = userMission.FirstOrDefault(x => x.Serial == mission.Serial);
 					// A mission only goes from not cleared to cleared. A cleared mission is never
 					// reset by a later failed run. Missions that have no stored record are not
 					// added here.
-					if (om != null && 
-					    (om.IsClear == false && mission.IsClear))
+					if (history != null && 
+					    (history.IsClear == false && mission.IsClear))
 					{
-						om.IsClear = mission.IsClear;
+						history.IsClear = mission.IsClear;
 					}
 				}
 			}
@@ -314,9 +314,9 @@ namespace MiviTra
 
 			// Max throws if the battle has no stage rows. The shop dialog only shows when a
 			// mission was newly cleared on the battle's last stage.
-			var kakoiaMax = SingletonMonoBehaviour<ResultManager>.Instance.MiviTraContext.StageMasterCacheRepository.FindByBattleId(SingletonMonoBehaviour<ResultManager>.Instance.CurrentBattleId).Max(x=>x.StageId);
+			var lastStageId = SingletonMonoBehaviour<ResultManager>.Instance.MiviTraContext.StageMasterCacheRepository.FindByBattleId(SingletonMonoBehaviour<ResultManager>.Instance.CurrentBattleId).Max(x=>x.StageId);
 			
-			if (misson != null && kakoiaMax == SingletonMonoBehaviour<ResultManager>.Instance.CurrentStageId )
+			if (misson != null && lastStageId == SingletonMonoBehaviour<ResultManager>.Instance.CurrentStageId )
 			{
 				var okOnlyDialog = Dialog.DoModal(string.Empty, "万屋に新しいきせかえが\n入荷したぜぃ", Dialog.Mode.OkOnly, Canvas);
 				if(okOnlyDialog != null) okOnlyDialog.OnOkAsObservable().Subscribe(

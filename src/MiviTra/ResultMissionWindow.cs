@@ -24,7 +24,7 @@ namespace Mivitra
             // Battle ids up to 10 use the normal frame. Ids 11 to 14 and ids of 15 or more show
             // the enemy name in place of the battle number, with the extra and final frames.
             int currentKakoisanId = SingletonMonoBehaviour<ResultManager>.Instance.CurrentBattleId;
-            string KakoisanName = SingletonMonoBehaviour<ResultManager>.Instance.MiviTraContext.KakoiSanMasterCacheRepository.FindById(currentKakoisanId).Name;
+            string kakoisanName = SingletonMonoBehaviour<ResultManager>.Instance.MiviTraContext.KakoiSanMasterCacheRepository.FindById(currentKakoisanId).Name;
             if(currentKakoisanId <= 10)
             {
                 WindowImage.sprite = normal;
@@ -34,14 +34,14 @@ namespace Mivitra
                 WindowImage.sprite = extra;
                 BattleNum.enabled = false;
                 this.KakoisanName.enabled = true;
-                this.KakoisanName.text = KakoisanName;
+                this.KakoisanName.text = kakoisanName;
             }
             else
             {
                 WindowImage.sprite = final;
                 BattleNum.enabled = false;
                 this.KakoisanName.enabled = true;
-                this.KakoisanName.text = KakoisanName;
+                this.KakoisanName.text = kakoisanName;
             }
         }
     }

@@ -263,10 +263,10 @@ namespace MiviTra
 
                             // Searches from the parent, so stamps on sibling shop lists are
                             // cleared as well as this one.
-                            var animations = transform.parent.GetComponentsInChildren<IPurchasedAvatarItem>();
-                            foreach (var animation in animations)
+                            var avatarItems = transform.parent.GetComponentsInChildren<IPurchasedAvatarItem>();
+                            foreach (var avatarItem in avatarItems)
                             {
-                                animation.UpdateStamp(false);
+                                avatarItem.UpdateStamp(false);
                             }
 
                             if (item != null)
@@ -418,10 +418,10 @@ namespace MiviTra
                                         ResultManager.Instance.MiviTraUser.BuyShopItem(Type, master.Id, master.BattleId, (int)master.Ryo, null);
                                         ResultManager.Instance.MiviTraUser.SelectAvatar(master.Id, master.BattleId);
 
-                                        var animations = transform.parent.GetComponentsInChildren<IPurchasedAvatarItem>();
-                                        foreach (var animation in animations)
+                                        var avatarItems = transform.parent.GetComponentsInChildren<IPurchasedAvatarItem>();
+                                        foreach (var avatarItem in avatarItems)
                                         {
-                                            animation.UpdateStamp(false);
+                                            avatarItem.UpdateStamp(false);
                                         }
 
                                         // item is null for unbought cards, so on this path only

@@ -190,9 +190,9 @@ namespace MiviTra {
         /// A ball touching the enclosure itself is returned to its pool.
         /// </summary>
         public void OnCollisionEnter2D(Collision2D collision) {
-            var ret = collision.transform.GetComponent<IBallPoolReserver>();
-            if (ret != null) {
-                ret.Return();
+            var reserver = collision.transform.GetComponent<IBallPoolReserver>();
+            if (reserver != null) {
+                reserver.Return();
             }
         }
     }

@@ -101,9 +101,7 @@ public class KakoBlock : MonoBehaviour{
         }
         SingletonMonoBehaviour<SoundManager>.Instance.PlaySE("SE011");
         //かこの破壊
-        var position = transform.position;
-        var rotation = transform.rotation;
-        Instantiate(Clash_prefab, position, rotation);
+        Instantiate(Clash_prefab, transform.position, transform.rotation);
         // A destroyed block changes the ball's path, so a guide line being drawn is restarted.
         SingletonMonoBehaviour<LineManager>.Instance.ChangeStatusIfDoToInit();
 

@@ -451,8 +451,7 @@ namespace MiviTra
                     .ToArray();
 
                 var missionMasters = SingletonMonoBehaviour<ResultManager>
-                    .Instance.MiviTraContext.MissionMasterCacheRepository.FindByBattleId(kakoiSan.BattleId)
-                    .ToArray();
+                    .Instance.MiviTraContext.MissionMasterCacheRepository.FindByBattleId(kakoiSan.BattleId);
 
                 // Same completeness rule as MissionAllClear: every mission needs a history before
                 // the battle can count.

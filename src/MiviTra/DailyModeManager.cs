@@ -195,8 +195,7 @@ namespace MiviTra {
       var obj = UnityEngine.Object.Instantiate(kakoisanPrefab);
       obj.transform.SetParent(KakoBasePostion.transform, false);
       KakoisanAnim = obj.GetComponent<Animator>();
-      var bGPrefab = StageManager.BGPrefab;
-      UnityEngine.Object.Instantiate(bGPrefab);
+      UnityEngine.Object.Instantiate(StageManager.BGPrefab);
       DamegeEffectPrefab = (GameObject)Resources.Load("Prefabs/Effect/HommigBezier");
       RingOutEffectPrefab = (GameObject)Resources.Load("Prefabs/Effect/BallCrash");
     }
@@ -256,8 +255,7 @@ namespace MiviTra {
       var state = UiGame.GetCurrentAnimatorStateInfo(0);
       if (state.normalizedTime >= 1.0f
           && state.IsName("UIBreakMore")) {
-        var hash = state.shortNameHash;
-        UiGame.Play(hash, 0, 0);
+        UiGame.Play(state.shortNameHash, 0, 0);
       } else {
         UiGame.Play("UIBreakMore");
       }
@@ -272,7 +270,7 @@ namespace MiviTra {
     /// effect calls back, not at once.
     /// </summary>
     protected override void InvokeAtack(int combo, Vector3 position) {
-      var obj = UnityEngine.Object.Instantiate(DamegeEffectPrefab, position, Quaternion.identity) as GameObject;
+      var obj = UnityEngine.Object.Instantiate(DamegeEffectPrefab, position, Quaternion.identity);
       var bezier = obj.GetComponentInChildren<HommingBezier>();
       bezier.Callback = () => { KakoisanAnim.Play("Damage", 0, 0); };
       _blockNum++;

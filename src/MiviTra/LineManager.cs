@@ -36,7 +36,7 @@ namespace MiviTra {
         public void Awake() {
             // 複数ポリゴンオブジェクトをインスタンス生成
             for (int i = 0; i < _lineCount; i++) {
-                var lineObj = Instantiate(prefabLine, transform.position, Quaternion.identity) as GameObject;
+                var lineObj = Instantiate(prefabLine, transform.position, Quaternion.identity);
                 lineObj.transform.SetParent(transform);
                 var line = lineObj.GetComponent<LineRenderer>();
                 line.enabled = false;

@@ -98,9 +98,8 @@ namespace MiviTra
                 case GameMissionStatus.Ready:
                     //絵取り確認
                     bool readyToStart = false;
-                    var touchCount = Input.touchCount;
                     // Any touch, one finger or more, starts the round.
-                    if (touchCount >= 1)
+                    if (Input.touchCount >= 1)
                     {
                         readyToStart = true;
                     }
@@ -314,8 +313,7 @@ namespace MiviTra
             
             
             //背景読み込み
-            GameObject stageBGPrefab = StageManager.BGPrefab;
-            var stageBG = UnityEngine.Object.Instantiate(stageBGPrefab);
+            var stageBG = UnityEngine.Object.Instantiate(StageManager.BGPrefab);
             _backgroundAnim = stageBG.GetComponent<Animator>();
             
             
@@ -441,8 +439,7 @@ namespace MiviTra
                 // again.
                 if (uiGameStateInfo.normalizedTime >= 1 && uiGameStateInfo.IsName("UIBreakMore"))
                 {
-                    var nameHash = uiGameStateInfo.shortNameHash;
-                    UiGame.Play(nameHash,0,0);
+                    UiGame.Play(uiGameStateInfo.shortNameHash,0,0);
                 }
                 else
                 {
@@ -476,7 +473,7 @@ namespace MiviTra
 			// homing effect arrives.
 			if (_kakoisanLife > 0) {
 				
-                var comboEffect = UnityEngine.Object.Instantiate(DamegeEffectPrefab, postion, Quaternion.identity) as GameObject;
+                var comboEffect = UnityEngine.Object.Instantiate(DamegeEffectPrefab, postion, Quaternion.identity);
 				
                 var comboEffectBazier = comboEffect.GetComponentInChildren<HommingBezier>();
                 var trail = comboEffect.GetComponentInChildren<TrailRenderer>();
@@ -495,7 +492,7 @@ namespace MiviTra
 					_kakoisanLife = 0;
 				}
 
-				var comboEffect = UnityEngine.Object.Instantiate(_finalEffectPrefab, postion, Quaternion.identity) as GameObject;
+				var comboEffect = UnityEngine.Object.Instantiate(_finalEffectPrefab, postion, Quaternion.identity);
 				var comboEffectBazier = comboEffect.GetComponentInChildren<HommingBezier>();
                 var trail = comboEffect.GetComponentInChildren<TrailRenderer>();
 				trail.startWidth =(float) damegeBonus * 2;

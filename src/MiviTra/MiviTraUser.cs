@@ -305,8 +305,7 @@ namespace MiviTra
         /// </summary>
         private void AddBattleStage(int battleId)
         {
-            var battleStageDatas = UserMissionDataList.Any(x => x.BattleId == battleId);
-            if (battleStageDatas)
+            if (UserMissionDataList.Any(x => x.BattleId == battleId))
             {
                 return;
             }

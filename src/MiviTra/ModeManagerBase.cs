@@ -56,10 +56,9 @@ namespace MiviTra
 
         protected void CheckBlockAll()
         {
-            var blocks = BlockHolder;
             // An empty field means no child is tagged Block01 or Bomb; other tags do not count as
             // blocks.
-            if(!blocks.Children().Any(x=>x.tag =="Block01" || x.tag == "Bomb" ))
+            if(!BlockHolder.Children().Any(x=>x.tag =="Block01" || x.tag == "Bomb" ))
             {
                 RecoverCheck();
             }       

@@ -79,9 +79,7 @@ namespace MiviTra
 
         public void Init()
         {
-            var selectController = GameObject.Find("SelectController");
-
-            _selectControll = selectController.GetComponent<SelectControll>();
+            _selectControll = GameObject.Find("SelectController").GetComponent<SelectControll>();
 
             //どこから呼ばれたか
             if (SingletonMonoBehaviour<GameManager>.Instance.LastStatus == GameManager.GameStatus.MissionResult ||

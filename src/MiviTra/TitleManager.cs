@@ -33,8 +33,7 @@ namespace MiviTra
                 case TitleStatus.Init:
                     // LoadScene only completes on a later frame, so Init polls until the scene
                     // reports loaded before starting music.
-                    Scene scene = SceneManager.GetSceneByName("Title");
-                    if (scene.isLoaded)
+                    if (SceneManager.GetSceneByName("Title").isLoaded)
                     {
                         SingletonMonoBehaviour<SoundManager>.Instance.PlayBGM("BGM001", 0.9f);
                         _titleStatus = TitleStatus.Do;

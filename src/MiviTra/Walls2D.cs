@@ -94,9 +94,7 @@ namespace MiviTra {
             // actually moved.
             _tap = false;
 
-            int touchCount = Input.touchCount;
-
-            if (touchCount >= 1) {
+            if (Input.touchCount >= 1) {
                 Touch touch = Input.GetTouch(0);
                 if (touch.phase == TouchPhase.Began) {
                     _old_pos = touch.position;

@@ -9,8 +9,8 @@ public class MiviTraConst {
 		public const int	Max = 10;
 	}
 	/// <summary>
-	/// Damage dealt to a block per hit. It has the same value as Combo.Max, but the two are
-	/// independent.
+	/// Damage a block's attack deals to the opponent before the combo bonus. It has the same value
+	/// as Combo.Max, but the two are independent.
 	/// </summary>
 	public class Damege	{
 		public const int	Block = 10;

@@ -110,8 +110,8 @@ namespace MiviTra
 
 
             BlockNum.text = _result.BlockNum.ToString();
-            BlockReward.text = 15.ToString();
-            var blockPoint = _result.BlockNum*15;
+            BlockReward.text = MiviTraConst.Money.Daily.ToString();
+            var blockPoint = _result.BlockNum*MiviTraConst.Money.Daily;
 
             Combo.text = _result.MaxCombo.ToString();
             var bonus = MiviTraUtil.MoneyBonus(_result.MaxCombo);
@@ -120,12 +120,12 @@ namespace MiviTra
             var comboPoint = (int)(blockPoint*(bonus));
 
             BeatNum.text = _result.BeatNum.ToString();
-            BeatReward.text = 300.ToString();
-            var beatPoint = _result.BeatNum*300;
+            BeatReward.text = MiviTraConst.Money.OneBeetKakoiSan.ToString();
+            var beatPoint = _result.BeatNum*MiviTraConst.Money.OneBeetKakoiSan;
 
             KakoOutNum.text = _result.KakoOutNum.ToString();
-            KakoOutReward.text = (-300).ToString();
-            var kakoOutPoint = _result.KakoOutNum*-300;
+            KakoOutReward.text = MiviTraConst.Money.OneRingOut.ToString();
+            var kakoOutPoint = _result.KakoOutNum*MiviTraConst.Money.OneRingOut;
 
             // Total = combo-scaled block points + 300 per beat − 300 per KakoOut, floored at zero.
             // Example: 10 blocks, bonus 1.5, 2 beats, 1 KakoOut gives 225 + 600 − 300 = 525.

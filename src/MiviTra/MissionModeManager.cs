@@ -459,7 +459,7 @@ namespace MiviTra
 
            // Damage is ten times the combo bonus, truncated. For example, a bonus of 1.25 gives
            // 12.
-           var damegeInt =(int) (10 * damegeBonus);
+           var damegeInt =(int) (MiviTraConst.Damege.Block * damegeBonus);
 
             // z = -10 places the popup and the effect in front of the stage sprites.
             postion.z = -10;

@@ -141,7 +141,7 @@ namespace MiviTra
 			
 			// Head of the chain. It is started by UiResultAnimStep3EndCallback, or earlier by
 			// OnButton when step 3 is skipped.
-			_starTweener = OneFightMoney.DOText((_modeResult.KakoiSanLife*1).ToString(), 1, true, ScrambleMode.Numerals)
+			_starTweener = OneFightMoney.DOText((_modeResult.KakoiSanLife*MiviTraConst.Money.Mission).ToString(), 1, true, ScrambleMode.Numerals)
 				.SetEase(Ease.Linear)
 				.OnComplete(() =>
 				{

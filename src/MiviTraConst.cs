@@ -3,7 +3,7 @@ using UnityEngine;
 // MiviTraConst
 public class MiviTraConst {
 	/// <summary>
-	/// Combo.Max is a plain count. This file does not say whether a combo stops at it or wraps.
+	/// The combo at which the damage and money bonuses stop growing.
 	/// </summary>
 	public class Combo	{
 		public const int	Max = 10;

@@ -34,7 +34,7 @@ namespace MiviTra
                             new AchievementMaster
                             {
                                 // Stage entries: BattleId is the stage id (1–15) and Value is not
-                                // read by the shown code.
+                                // read.
                                 Id = 1,
                                 Type = AchievementType.MissionAllSingle,
                                 BattleId = 1,

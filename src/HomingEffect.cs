@@ -25,6 +25,6 @@ public class HomingEffect : MonoBehaviour
     {
         Homing_X += Homming_Vel_X;
         Homing_Y += Homming_Vel_Y;
-        this.transform.position = (new Vector3(Homing_X, Homing_Y, 0f));
+        this.transform.position = new Vector3(Homing_X, Homing_Y, 0f);
     }
 }

@@ -7,7 +7,7 @@ namespace MiviTra
 		/// </summary>
 		public static IAchievementClient Create()
 		{
-			return (new AndroidAchievementClient());
+			return new AndroidAchievementClient();
 		}
 	}
 }

@@ -286,7 +286,7 @@ namespace MiviTra {
     /// Pausing is allowed only during live play, not during count-in, rest or result states.
     /// </summary>
     public bool CanPose() {
-      return _dailyStatus == GameDailyStatus.Do ? true : false;
+      return _dailyStatus == GameDailyStatus.Do;
     }
   }
 }

@@ -117,7 +117,7 @@ namespace MiviTra
             var bonus = MiviTraUtil.MoneyBonus(_result.MaxCombo);
             // The combo multiplier applies to block points only, and the cast truncates toward
             // zero.
-            var comboPoint = (int)(blockPoint*(bonus));
+            var comboPoint = (int)(blockPoint*bonus);
 
             BeatNum.text = _result.BeatNum.ToString();
             BeatReward.text = MiviTraConst.Money.OneBeetKakoiSan.ToString();

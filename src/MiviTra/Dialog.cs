@@ -92,7 +92,7 @@ namespace MiviTra
                 dialog.popupStartY = dialog.PopupPanel.GetComponent<RectTransform>().anchoredPosition.y;
                 dialog.PopupPanel.GetComponent<RectTransform>().DOAnchorPosY(-115f, 0.25f);
 
-                (dialog.UpdateAsObservable().Where(_ => Input.GetMouseButtonDown(0) || Input.touches.Any(x => x.phase == TouchPhase.Began))).Subscribe(_ => dialog.OnOk(Unit.Default)).AddTo(dialog);
+                dialog.UpdateAsObservable().Where(_ => Input.GetMouseButtonDown(0) || Input.touches.Any(x => x.phase == TouchPhase.Began)).Subscribe(_ => dialog.OnOk(Unit.Default)).AddTo(dialog);
             }
             else
             {

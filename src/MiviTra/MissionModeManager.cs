@@ -478,12 +478,12 @@ namespace MiviTra
                 var comboEffectBazier = comboEffect.GetComponentInChildren<HommingBezier>();
                 var trail = comboEffect.GetComponentInChildren<TrailRenderer>();
                 trail.startWidth =(float) damegeBonus * 2;
-                comboEffectBazier.Callback = (() =>
+                comboEffectBazier.Callback = () =>
                 {
                     KakoisanAnim.Play("Damage", 0, 0);
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE("SE010");
                     KakoisanHp.Atack(_kakoisanLife, GetKakoisanLife());
-                });
+                };
             } else {
 
 
@@ -504,7 +504,7 @@ namespace MiviTra
                 SecondBallKillAll();
                 StageManager.PoseButton(false);
                 Walls2D.ChangeToOutOfStatus();
-				comboEffectBazier.Callback = (() => {
+				comboEffectBazier.Callback = () => {
 
 					 					    _backgroundAnim.CrossFade("BgFinish", 0);
                         KakoisanAnim.CrossFade("Lose", 0);
@@ -517,7 +517,7 @@ namespace MiviTra
 					UiGame.CrossFade("UI_Anim_Finish", 0);
 					_missionStatus = GameMissionStatus.Clear;
 
-				});
+				};
 			}
         }
 

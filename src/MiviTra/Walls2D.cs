@@ -70,7 +70,7 @@ namespace MiviTra {
             if (_tap) {
                 // Rotation is applied in FixedUpdate so the Rigidbody2D turns through physics and
                 // pushes balls instead of teleporting.
-                _rigidbody2D.MoveRotation(_rigidbody2D.rotation + -_zRot);
+                _rigidbody2D.MoveRotation(_rigidbody2D.rotation - _zRot);
                 _old_pos = _pos;
             }
         }

@@ -214,8 +214,8 @@ namespace MiviTra
 
 		public void BackBotton()
 		{	
-			System.Action _action = _stackActions.Pop();
-			_action();
+			System.Action action = _stackActions.Pop();
+			action();
 		}
 
 		public void OnEnterButtonSound()

@@ -140,15 +140,18 @@ public class MissionTests
         _player.Do("touch", "frames 100", "swipe 200 0");
         var walls = GameObject.Find("Walls2D").GetComponent<Rigidbody2D>();
         Assert.NotEqual(0f, walls.rotation);
-        // A drag to the right along the top of the enclosure turns it clockwise.
-        var rotation = walls.rotation;
-        foreach (var (phase, x) in new[] { (TouchPhase.Began, 540f), (TouchPhase.Moved, 640f), (TouchPhase.Ended, 640f) })
+        // A drag to the right along the top of the enclosure and one down its right side both turn it clockwise.
+        foreach (var (from, to) in new[] { (new Vector2(540, 1400), new Vector2(640, 1400)), (new Vector2(940, 1010), new Vector2(940, 910)) })
         {
-            Input.touches = new[] { new Touch { phase = phase, position = new Vector2(x, 1400) } };
-            Host.Frames(1);
+            var rotation = walls.rotation;
+            foreach (var (phase, position) in new[] { (TouchPhase.Began, from), (TouchPhase.Moved, to), (TouchPhase.Ended, to) })
+            {
+                Input.touches = new[] { new Touch { phase = phase, position = position } };
+                Host.Frames(1);
+            }
+            Input.touches = new Touch[0];
+            Assert.True(walls.rotation < rotation);
         }
-        Input.touches = new Touch[0];
-        Assert.True(walls.rotation < rotation);
 
         // 90 s with the guide at 20 s left.
         _player.Do("frames 4200");

@@ -126,7 +126,8 @@ namespace MiviTra {
                 var pos = new Vector3(this._pos.x, this._pos.y, -1f);
                 var tapPos = Camera.ScreenToWorldPoint(pos);
                 var coeffW = (_pos.x - _old_pos.x) * Coefficient;
-                var coeffH = (_pos.y - _old_pos.y) * Coefficient;
+                // coeffH is positive for a drag down, as coeffW is for a drag to the right.
+                var coeffH = (_old_pos.y - _pos.y) * Coefficient;
                 // The sign depends on which quadrant around the enclosure the finger is in, so
                 // dragging the same way turns it around its centre. Example: touch up-right with
                 // right drag dx=10, Coefficient 0.5 gives coeffW 5, adding to the rotation.
